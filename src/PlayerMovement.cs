@@ -204,6 +204,9 @@ public class PlayerMovement : MonoBehaviour
 
     private void ProcessInput()
     {
+        horizontalAxis = Input.GetAxis("Horizontal");
+        if (vkeyLeft) { horizontalAxis = -1f; }
+        if (vkeyRight) { horizontalAxis = 1f; }
     }
 
     public void OnDragDelegate(PointerEventData data)
@@ -265,6 +268,7 @@ public class PlayerMovement : MonoBehaviour
 
     private void ProcessMovement()
     {
+        if (horizontalAxis != 0f) { CapMovement(horizontalAxis * sideMovementMultiplier * Time.deltaTime, false); }
     }
 
     /// <summary>

@@ -25,6 +25,10 @@ public class TouchControl : MonoBehaviour
                     return;
                 }
             }
+
+            if (t.phase == TouchPhase.Began) { player.StartSteering(); }
+            player.HandleTouchControls(t.position);
+            if (t.phase == TouchPhase.Ended) { player.StopSteering(); }
         }
     }
 }
