@@ -21,15 +21,21 @@ public static class Program
 {
     public static void Main()
     {
-        Application.isMobilePlatform = true;
-        Scenes.Register();
-        SceneManager.LoadScene("Start");
-        Engine.Run(0f);
+        Start();
         string line;
         while (!Application.hasQuit && (line = Console.ReadLine()) != null)
         {
             Console.Write(Command(line));
         }
+    }
+
+    // As on a phone, from the Start scene.
+    public static void Start()
+    {
+        Application.isMobilePlatform = true;
+        Scenes.Register();
+        SceneManager.LoadScene("Start");
+        Engine.Run(0f);
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -67,7 +73,7 @@ public static class Program
                     return Show();
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is InvalidCastException)
         {
             return "bad command: " + line + "\n";
         }
@@ -86,7 +92,7 @@ public static class Program
         MethodInfo method = live ? type.GetMethod(tm.Last(), BindingFlags.Instance | BindingFlags.Public) : null;
         if (method == null) { return "no live " + target + "\n"; }
         ParameterInfo[] ps = method.GetParameters();
-        object[] args = ps.Select(p => p.ParameterType == typeof(bool) ? (object)bool.Parse(value) : Number(value)).ToArray();
+        object[] args = ps.Select(p => p.ParameterType == typeof(bool) ? bool.Parse(value) : Convert.ChangeType(Number(value), p.ParameterType)).ToArray();
         method.Invoke(live, args);
         return "";
     }

@@ -14,7 +14,9 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        string objectName;
+
+        public virtual string name { get { return objectName; } set { objectName = value; } }
 
         // set once the object is destroyed: it then tests false and == null
         internal bool destroyed;
@@ -132,6 +134,8 @@ namespace UnityEngine
 
         public Transform transform { get { return gameObject.transform; } }
 
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
@@ -206,6 +210,8 @@ namespace UnityEngine
                 if (parentTransform != null) { parentTransform.children.Remove(this); }
                 parentTransform = value;
                 if (value != null) { value.children.Add(this); }
+                // a child of a prefab is part of it
+                if (value != null && value.gameObject.prefab) { Engine.Prefab(gameObject); }
                 position = p;
                 rotation = r;
             }
