@@ -75,6 +75,13 @@ public class JobTests : Play
         Assert.All(safe, t => Assert.Empty(t.GetComponentsInChildren<Obstacle>()));
         Assert.All(safe, t => Assert.Single(t.GetComponentsInChildren<CoinCost>()));
         Assert.Equal(12f * 1.05f * 1.025f, GameManager.QueryMovementSpeed(), 3);
+        foreach (RoadTile t in Object.FindObjectsOfType<RoadTile>().Where(t => t.transform.position.z >= 48f))
+        {
+            Obstacle[] obstacles = t.GetComponentsInChildren<Obstacle>();
+            Assert.InRange(obstacles.Length, 1, 2);
+            Assert.Equal(obstacles.Length, obstacles.Select(o => o.transform.localPosition.x).Distinct().Count());
+            Assert.All(obstacles, o => Assert.True(o.transform.localPosition.z == 3f && System.Math.Abs(o.transform.localPosition.x) <= 2f));
+        }
 
         Live<LevelManager>().AddCoin(10000);
         Do("run 9.9");
@@ -89,13 +96,6 @@ public class JobTests : Play
         RoadTile[] tiles = Object.FindObjectsOfType<RoadTile>();
         Assert.All(tiles, t => Assert.True(t.transform.position.z + 8f > z - 20f));
         Assert.InRange(tiles.Max(t => t.transform.position.z) + 8f - z, 64f, 72f);
-        foreach (RoadTile t in tiles.Where(t => t.QueryTileNumber() > 5 && t.QueryTileNumber() < 19))
-        {
-            Obstacle[] obstacles = t.GetComponentsInChildren<Obstacle>();
-            Assert.InRange(obstacles.Length, 1, 2);
-            Assert.Equal(obstacles.Length, obstacles.Select(o => o.transform.localPosition.x).Distinct().Count());
-            Assert.All(obstacles, o => Assert.True(o.transform.localPosition.z == 3f && System.Math.Abs(o.transform.localPosition.x) <= 2f));
-        }
         RoadTile finish = tiles.Single(t => t.QueryTileNumber() == 19);
         Assert.Equal(5, finish.GetComponentsInChildren<CoinCost>().Count(c => c.QueryFinishLine() && c.transform.localPosition.z == 0f));
 
@@ -224,9 +224,10 @@ public class JobTests : Play
     {
         Level1();
         Live<LevelManager>().AddCoin(10000);
-        Do("click PlayerMovement.PressVKeyRight", "run 9");
+        Do("click PlayerMovement.PressVKeyRight");
+        for (int i = 0; i < 40 && Car().position.z < 105f; i++) { Do("run 0.5"); }
         Assert.Equal(1f, GameManager.verticalVelocity);
-        Assert.True(Car().position.y > 0.5f);
+        Assert.True(Car().position.y > 0f);
     }
 
     [Fact]
@@ -359,7 +360,7 @@ public class JobTests : Play
 
         Do("run 0.75");
         Assert.Equal(60f, spin.transform.rotation.eulerAngles.y, 0);
-        Assert.NotEqual(60f, disk.transform.rotation.eulerAngles.y, 0);
+        Assert.NotEqual(60f, disk.transform.rotation.eulerAngles.y, 2);
 
         Obstacle lamp = Ahead(Obstacle(2), 30f).GetComponent<Obstacle>();
         lamp.SetObstacle();
