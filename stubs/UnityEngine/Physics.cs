@@ -46,16 +46,12 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
         public float distance;
-
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct LayerMask
@@ -66,8 +62,6 @@ namespace UnityEngine
         public int value;
 
         public static implicit operator LayerMask(int mask) { return new LayerMask { value = mask }; }
-
-        public static implicit operator int(LayerMask mask) { return mask.value; }
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(layers, layerName); }
 

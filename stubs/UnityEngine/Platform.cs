@@ -63,12 +63,6 @@ namespace UnityEngine
             nextTouches = new List<Touch>();
             nextKeys = new List<KeyCode>();
         }
-
-        internal static void EndFrame()
-        {
-            touches.Clear();
-            keys.Clear();
-        }
     }
 
     public static class Screen

@@ -36,7 +36,6 @@ namespace UnityEngine.UI
         public enum FillMethod
         {
             Horizontal,
-            Vertical,
             Radial360
         }
 
