@@ -116,7 +116,7 @@ public static class Scenes
             "levelTimerGauge", Gauge("LevelGauge"), "boostTimer", Gauge("BoostGauge"), "ShieldBoostTimer", Gauge("ShieldGauge"),
             "TurboBoostTimer", Gauge("TurboGauge"), "levelTimerText", Label("Timer"), "currentLevelText", Label("Level"),
             "currentCoinCount", Label("Coins"), "totalDistance", Label("Distance"), "scoreDisplay", Label("Score"),
-            "highScoreDisplay", Label("HighScore"), "rewardButton", reward, "pauseButton", pause, "pauseText", Label("PauseText"),
+            "highScoreDisplay", Label("HighScore"), "rewardButton", reward, "pauseButton", pause, "pauseText", Add<Text>(Make("PauseText"), "text", "Pause"),
             "imagePaused", new Sprite { name = "Paused" }, "imageUnPaused", new Sprite { name = "UnPaused" },
             "VideoLoadingWindow", videoWindow, "ReviveWindow", reviveWindow, "resumeText", Label("ResumeText", videoWindow),
             "dayTimeLight", Make("DayLight").AddComponent<Light>(), "nightTimeLight", Make("NightLight").AddComponent<Light>(),
