@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 //Script to make a game object blink, toggled on and off at different fixed framerates for different effects
@@ -21,14 +22,17 @@ public class Blink : MonoBehaviour
     //used to allow us to get more renderers for more complex objects
     private Renderer[] myRend;
 
+    //each renderer's own material color, kept from the first time we change it
+    private Dictionary<Renderer, Color> myColor = new Dictionary<Renderer, Color>();
+
 
     //set starting blink rate to none, so no blink
     void Start()
     {
 
         // A rate of 0 maps to 1, giving cycleTime 1/1/2 = 0.5 s per fade. A rate set by another
-        // script before this Start runs is overwritten here.
-        SetBlinkRate(0f);
+        // script before this Start runs is kept.
+        if (cycleTime <= 0f) { SetBlinkRate(0f); }
 
     }
 
@@ -135,18 +139,19 @@ public class Blink : MonoBehaviour
             //if we don't have a color to change, exit out
             if (!item.material.HasProperty("_Color")) { continue; }
 
-            //get the current material color
-            c = item.material.color;
+            //get the material's own color
+            if (!myColor.ContainsKey(item)) { myColor[item] = item.material.color; }
+            c = myColor[item];
 
             //set the alpha to our delta calculation
             c.a = f;
 
             //change material color alpha for renderer
-            c.r = f;
-            // Red, green and blue follow alpha too, so the original tint is replaced and StopBlink
-            // leaves the material white.
-            c.g = f;
-            c.b = f;
+            c.r *= f;
+            // Red, green and blue fade with alpha from the material's own tint, so StopBlink
+            // gives the material its own color back, fully opaque.
+            c.g *= f;
+            c.b *= f;
 
             // Reading .material gives each renderer its own material instance, so renderers
             // sharing a material are changed separately.

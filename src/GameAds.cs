@@ -305,7 +305,8 @@ public class GameAds : MonoBehaviour
 
         //set up both ad types
         RequestInterstitial();
-        // After this first load, a new rewarded video is requested each time one closes.
+        // After this first load, a new rewarded video is requested each time one closes, and
+        // after a failed load until the fail limit is reached.
         RequestRewardedVideo();
 
     }
@@ -361,7 +362,7 @@ public class GameAds : MonoBehaviour
         //set up the handlers
         interstitial.OnAdFailedToLoad += HandleOnAdFailedToLoad;
         // Failure and close both mark the interstitial done, so a caller waiting on
-        // QueryInterstitialDone is released either way.
+        // QueryInterstitialDone is released either way; a close also requests the next one.
         interstitial.OnAdClosed += HandleOnAdClosed;
 
         //what's the ad we want
@@ -402,14 +403,15 @@ public class GameAds : MonoBehaviour
 
             //set locks
             interstitialStarted = true;
-            // Flags change only when an ad is actually loaded; if not, they keep their previous
-            // values and nothing is shown.
+            // With an ad loaded it is marked started; if none is loaded, nothing is shown and it
+            // is marked done, so no caller waits on it.
             interstitialDone = false;
 
             //play it
             interstitial.Show();
 
         }
+        else { interstitialDone = true; }
 
     }
 
@@ -429,6 +431,9 @@ public class GameAds : MonoBehaviour
         //kill it
         interstitial.Destroy();
 
+        //get the next one ready for a later display
+        RequestInterstitial();
+
     }
 
 
@@ -441,6 +446,10 @@ public class GameAds : MonoBehaviour
         // A failed load counts as finished, the same as a close.
         interstitialStarted = false;
 
+        //count the fail, and try again until we give up on ads
+        adFailed++;
+        if (!QueryNoAds()) { RequestInterstitial(); }
+
     }
 
 
@@ -451,6 +460,9 @@ public class GameAds : MonoBehaviour
         //release ad
         interstitialDone = true;
         interstitialStarted = false;
+
+        //get the next one ready
+        RequestInterstitial();
 
     }
 
@@ -523,6 +535,10 @@ public class GameAds : MonoBehaviour
 
         //end the ad
         EndVideo();
+
+        //count the fail, and try again until we give up on ads
+        adFailed++;
+        if (!QueryNoAds()) { RequestRewardedVideo(); }
 
     }
 

@@ -39,7 +39,8 @@ public static class GameManager
     /// </summary>
     static bool watchedAd = false;
     /// <summary>
-    /// Set true with watchedAd in DisplayEndGameAd; this class never sets it back to false.
+    /// Set true with watchedAd in DisplayEndGameAd, and back to false there when no GameAds is
+    /// found to show the ad.
     /// </summary>
     static bool adShowing = false;
 
@@ -205,7 +206,7 @@ public static class GameManager
             adShowing = true;
 
             //if not present, try to find it
-            if (!gameAds) { gameAds = Object.FindObjectOfType<GameAds>(); if (!gameAds) { return; } }
+            if (!gameAds) { gameAds = Object.FindObjectOfType<GameAds>(); if (!gameAds) { adShowing = false; return; } }
 
             //show an ad
             gameAds.DisplayAd();

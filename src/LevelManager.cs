@@ -964,10 +964,12 @@ public class LevelManager : MonoBehaviour
         if (gameAds.QueryPendingReward()) return true;
 
         SetDebugText("Checking has reward");
-        // While paused with a stored reward, it reports success without spending it.
+        // While paused with a stored reward, it is spent and the game goes on at once.
         if (hasReward() && GameManager.IsGamePaused())
         {
-
+            playerDead = false;
+            UseReward();
+            UnPauseGame();
             return true;
         }
         // Otherwise a stored reward is spent at once; only with none left does a video start.

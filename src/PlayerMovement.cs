@@ -347,9 +347,11 @@ public class PlayerMovement : MonoBehaviour
             // collision callback fire.
             if (obstacle == null || obstacle.QueryIsDead()) { return; }
 
-            // Pits are kept in the scene but marked dead, while other obstacles are removed.
+            // Every obstacle hit is marked dead; pits are kept in the scene, other obstacles are
+            // removed.
             if (!obstacle.QueryIsPit())
             {
+                obstacle.SetIsDead();
                 Destroy(other.gameObject);
             }
             else

@@ -156,7 +156,10 @@ public class JobTests : Play
     {
         Level1();
         Live<LevelManager>().AddCoin(100);
-        Ahead(Obstacle(0));
+        // a solid box beside its trigger box: both messages come in the same step
+        BoxCollider solid = Ahead(Obstacle(0)).transform.GetChild(0).gameObject.AddComponent<BoxCollider>();
+        solid.center = new Vector3(0f, 0.5f, 0f);
+        solid.size = new Vector3(0.8f, 1f, 0.8f);
         Do("run 0.3");
         Assert.Equal(90, Coins());
         Assert.True(Shown("ExplosionCloud"));
@@ -279,6 +282,11 @@ public class JobTests : Play
         Assert.Equal(1f, Time.timeScale);
         Assert.InRange(Coins(), 25, 30);
 
+        Do("run 1", "click LevelManager.PromptForRevive", "click GameAds.AddRewards 1", "click LevelManager.TryRevive true", "run 0.1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0f, Live<GameAds>().QueryTotalRewards());
+        Assert.False(GameManager.QueryGameOver());
+
         Do("run 1", "click LevelManager.PromptForRevive", "click LevelManager.TryRevive false", "run 0.1");
         Assert.True(GameManager.QueryGameOver());
         Assert.Equal(0f, Time.timeScale);
@@ -332,12 +340,21 @@ public class JobTests : Play
         Assert.True(ads.DisplayRewardVideo());
         Assert.True(ads.QueryPendingReward() && ads.QueryPendingRewardAmount() == 1f);
         Assert.True(RewardBasedVideoAd.Instance.IsLoaded());
+        // a load that fails once, as the plug-in tells it: a new video is asked for
+        Unload(RewardBasedVideoAd.Instance);
+        ads.HandleRewardBasedVideoFailedToLoad(RewardBasedVideoAd.Instance, new AdFailedToLoadEventArgs { Message = "no fill" });
+        Assert.True(ads.DisplayRewardVideo());
 
         Level1();
         Assert.Same(ads, Live<GameAds>());
         ads.DisplayAd();
         Assert.Contains("[ad] interstitial YOUR_ADMOB_INTERSTITIAL_ID_ROAD_RALLY", console.ToString());
         Assert.True(ads.QueryInterstitialDone());
+        // after a close, and after a destroy, the next display shows a new one
+        ads.DisplayAd();
+        ads.DestroyAd();
+        ads.DisplayAd();
+        Assert.Equal(3, console.ToString().Split('\n').Count(l => l.StartsWith("[ad] interstitial")));
     }
 
     [Fact]
@@ -357,8 +374,20 @@ public class JobTests : Play
         Assert.Equal(c.a, c.r);
         blink.StopBlink();
         Assert.Equal(Color.white, blink.GetComponent<Renderer>().material.color);
+        // a tinted copy, its rate set before its first frame: a 0.25 s fade of its own colour
+        Blink tinted = Object.Instantiate(Field<Blink>(Live<PlayerMovement>(), "carShield"));
+        Color own = new Color(1f, 0.5f, 0f);
+        tinted.GetComponent<Renderer>().material.color = own;
+        tinted.SetBlinkRate(2f);
+        tinted.StartBlink();
+        Do("run 0.1");
+        c = tinted.GetComponent<Renderer>().material.color;
+        Assert.InRange(c.a, 0.55f, 0.65f);
+        Assert.Equal(new[] { c.a, c.a / 2f, 0f }, new[] { c.r, c.g, c.b });
+        tinted.StopBlink();
+        Assert.Equal(own, tinted.GetComponent<Renderer>().material.color);
 
-        Do("run 0.75");
+        Do("run 0.65");
         Assert.Equal(60f, spin.transform.rotation.eulerAngles.y, 0);
         Assert.NotEqual(60f, disk.transform.rotation.eulerAngles.y, 2);
 

@@ -74,6 +74,9 @@ public abstract class Play
         return Object.Instantiate(prefab, Car().position + new Vector3(0f, 0f, dz), Quaternion.identity);
     }
 
+    // an ad as the plug-in leaves it when its load fails or has not come in yet
+    protected static void Unload(object ad) { ad.GetType().GetField("loaded", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ad, false); }
+
     protected static GameObject Obstacle(int type) { return Field<GameObject[]>(Live<LevelManager>(), "obstaclesTypes")[type]; }
 
     protected static GameObject Pickup(int index) { return Field<GameObject[]>(Live<LevelManager>(), "boostItems")[index]; }

@@ -114,6 +114,16 @@ public class RuleTests : Play
     }
 
     [Fact]
+    public void EscapeBeforeTheInterstitialHasLoadedStillQuits()
+    {
+        Level1();
+        Unload(Field<GoogleMobileAds.Api.InterstitialAd>(Live<GameAds>(), "interstitial"));
+        Do("key Escape", "run 0.1");
+        Assert.True(Application.hasQuit);
+        Assert.DoesNotContain("[ad] interstitial", console.ToString());
+    }
+
+    [Fact]
     public void OutOfRangeOptionsSaveTheDefaultDifficultyAndNoVolume()
     {
         PlayerPrefsManager.SetDifficulty(3f);
