@@ -362,7 +362,8 @@ public class GameAds : MonoBehaviour
         //set up the handlers
         interstitial.OnAdFailedToLoad += HandleOnAdFailedToLoad;
         // Failure and close both mark the interstitial done, so a caller waiting on
-        // QueryInterstitialDone is released either way; a close also requests the next one.
+        // QueryInterstitialDone is released either way; a close, and a failed load under the fail
+        // limit, also request the next one.
         interstitial.OnAdClosed += HandleOnAdClosed;
 
         //what's the ad we want
