@@ -329,10 +329,10 @@ public class GameAds : MonoBehaviour
     {
 
         //load the test banner
-        string adUnitId = "ca-app-pub-3940256099942544/1033173712";
+        string unitId = "ca-app-pub-3940256099942544/1033173712";
 
         //create a banner
-        BannerView bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Top);
+        BannerView bannerView = new BannerView(unitId, AdSize.Banner, AdPosition.Top);
 
         //create an ad request
         AdRequest request = new AdRequest.Builder().Build();
@@ -504,10 +504,9 @@ public class GameAds : MonoBehaviour
     {
 
         //load default first
-        string adUnitId = rewardAdUnitId;
-        // This local hides the static interstitial id; only the rewarded id or the fallback unit
-        // is loaded here.
-        if (Application.isEditor || !Application.isMobilePlatform || string.IsNullOrEmpty(rewardAdUnitId)) { adUnitId = "ca-app-pub-3940256099942544/5224354917"; }
+        string unitId = rewardAdUnitId;
+        // Only the rewarded id or the fallback unit is loaded here, never the interstitial id.
+        if (Application.isEditor || !Application.isMobilePlatform || string.IsNullOrEmpty(rewardAdUnitId)) { unitId = "ca-app-pub-3940256099942544/5224354917"; }
 
         //create an ad request
         AdRequest request = new AdRequest.Builder().Build();
@@ -516,7 +515,7 @@ public class GameAds : MonoBehaviour
         if (request == null) { return; }
 
         //load it up into the video object
-        rewardBasedVideo.LoadAd(request, adUnitId);
+        rewardBasedVideo.LoadAd(request, unitId);
 
     }
 
@@ -575,10 +574,6 @@ public class GameAds : MonoBehaviour
     //after a player hits the reward, called after their ad with the earnings
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-
-        //get the details of what we were rewarded
-        string type = args.Type;
-        double amount = args.Amount;
 
         //just watched one
         watchedRewardVideo = true;

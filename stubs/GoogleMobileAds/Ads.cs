@@ -32,7 +32,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type;
         public double Amount;
     }
 
@@ -107,7 +106,7 @@ namespace GoogleMobileAds.Api
             Console.WriteLine("[ad] rewarded video " + unitId + " played");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdStarted?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward { Amount = 1 });
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
