@@ -623,7 +623,7 @@ public class LevelManager : MonoBehaviour
 
             int n = ROW_OBSTACLE0;          // no row 1 yet
 
-            pos = new Vector3((float)m, 0f, (float)n);
+            pos = new Vector3(m, 0f, n);
             int type = Random.Range(0, obstaclesTypes.Length);
 
             // numObs counts down, so with 3 obstacles the first has a 30% barrel chance and the
@@ -714,7 +714,7 @@ public class LevelManager : MonoBehaviour
             if (!bonusRow) n = ROW_BOOST1;
             bonusRow = !bonusRow;        // do every other
             g = Instantiate(boostItems[b], f.transform);
-            pos = new Vector3((float)m, 0f, (float)n);
+            pos = new Vector3(m, 0f, n);
             g.transform.localPosition = pos;
 
         }
@@ -727,13 +727,13 @@ public class LevelManager : MonoBehaviour
             for (int i = GameManager.QueryMaxLanes(); i >= 0; i--)
             {
                 GameObject g = Instantiate(FinishLineMarker, f.transform);
-                pos = new Vector3((float)i, 0f, (float)ROW_FINISHLINE);
+                pos = new Vector3(i, 0f, ROW_FINISHLINE);
                 g.transform.localPosition = pos;
 
                 if (i != 0)
                 {
                     g = Instantiate(FinishLineMarker, f.transform);
-                    pos = new Vector3(-(float)i, 0f, (float)ROW_FINISHLINE);
+                    pos = new Vector3(-i, 0f, ROW_FINISHLINE);
                     g.transform.localPosition = pos;
 
                 }
