@@ -272,28 +272,28 @@ public class PlayerMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// newSpeed is a position offset, not a speed. The target x is clamped to ±maxPosition.
+    /// xOffset moves the car sideways. The target x is clamped to ±maxPosition.
     /// Example: a car at 1.5 with an offset of 1 ends at 2, not 2.5.
     /// </summary>
-    private void CapMovement(float newSpeed, bool braking)
+    private void CapMovement(float xOffset, bool braking)
     {
         Vector3 speed = myrb.velocity;
 
-        Vector3 nsv = Vector3.zero;
-        nsv.x = newSpeed;
+        Vector3 newPos = Vector3.zero;
+        newPos.x = xOffset;
 
-        nsv = nsv + transform.position;
-        if (nsv.x > maxPosition)
+        newPos = newPos + transform.position;
+        if (newPos.x > maxPosition)
         {
-            nsv.x = maxPosition;
+            newPos.x = maxPosition;
         }
-        else if (nsv.x < -maxPosition)
+        else if (newPos.x < -maxPosition)
         {
-            nsv.x = -maxPosition;
+            newPos.x = -maxPosition;
         }
         // MovePosition moves only x here. Velocity is rewritten afterwards so forward and vertical
         // speed survive the move.
-        myrb.MovePosition(nsv);
+        myrb.MovePosition(newPos);
 
         speed.y = GameManager.verticalVelocity;
         speed.z = forwardMovementSpeed;
@@ -393,7 +393,7 @@ public class PlayerMovement : MonoBehaviour
                 Vector3 cPos = transform.position;
                 cPos.z += 0.75f;
 
-                GameObject cloud = Instantiate(explosionCloud, cPos, Quaternion.identity);
+                Instantiate(explosionCloud, cPos, Quaternion.identity);
             }
 						
 			// See if game is over
@@ -495,7 +495,7 @@ public class PlayerMovement : MonoBehaviour
         {
             Vector3 cldPos = transform.position;
             cldPos.z += 1.25f;
-            GameObject cloud = Instantiate(rewardCloud, cldPos, Quaternion.identity);
+            Instantiate(rewardCloud, cldPos, Quaternion.identity);
         }
     }
 
@@ -505,7 +505,7 @@ public class PlayerMovement : MonoBehaviour
     public void SetRewardBoost(float f)
     {
         SetTurboMaxBoostTime(f, true);
-        levelManager.SetSpeedModifier(0.65f, f);
+        levelManager.SetSpeedModifier(autoBrake, f);
 
         SetShieldMaxBoostTime(2f*f);
         levelManager.SetShieldBoost(2f*f);
