@@ -65,13 +65,6 @@ public class TouchPadDragControl : EventTrigger
     {
         base.OnPointerClick(eventData);
 
-        Camera c = Camera.main;
-
-        Vector3 point = eventData.position;
-        point.z = 5;
-
-        point = Camera.main.ScreenToWorldPoint(point);
-
         // A tap on the car never toggles pause.
         if (IsPlayerTouchingCar(eventData))
         {
@@ -92,8 +85,6 @@ public class TouchPadDragControl : EventTrigger
                 return false;
             }
         }
-
-        Camera c = Camera.main;
 
         // z is the distance from the camera used by ScreenToWorldPoint.
         Vector3 point = eventData.position;
