@@ -198,10 +198,10 @@ public class LevelManager : MonoBehaviour
         {
             Text myText = null;
             // Only the first Text found under the button is used as its label.
-            Text[] t = rewardButton.GetComponentsInChildren<Text>();
-            foreach (Text T in t)
+            Text[] texts = rewardButton.GetComponentsInChildren<Text>();
+            foreach (Text text in texts)
             {
-                myText = T;
+                myText = text;
                 break;
             }
             rewardText = myText;
